@@ -113,7 +113,7 @@ namespace IxsaRen.ExchangeRateImport {
                     displayString = displayString.Substring(3);
                 }
                 Log.Write($"Invalid command line: {displayString}");
-                Environment.Exit((int)ExitCode.InvalidCommandLine);
+                Environment.Exit((int)ReturnCode.InvalidCommandLineArguments);
             }
 
             // Loaded only once the command line is known to be valid.
@@ -140,7 +140,7 @@ namespace IxsaRen.ExchangeRateImport {
                 // In getrates mode the process exits with NoConfigurations when no name resolved.
                 // Interactive runs continue.
                 if (GetRatesItems.Count == 0) {
-                    Environment.Exit((int)ExitCode.NoConfigurations);
+                    Environment.Exit((int)ReturnCode.NoConfigurationsToProcess);
                 }
             }
 
