@@ -8,7 +8,7 @@ using System.Windows;
 
 namespace IxsaRen.ExchangeRateImport
 {
-    internal class ExchangeRateImport
+    internal partial class ExchangeRateImport
     {
         private static Dictionary<Config, List<GetRatesAlert>> alerts;
         private static HttpClient httpClient;
@@ -49,9 +49,9 @@ namespace IxsaRen.ExchangeRateImport
                 var returnCode = importRates.RunAsync(AppSettings.GetRatesItems).ConfigureAwait(false).GetAwaiter().GetResult();
                 Log.DiagWrite($"ImportRates.Run() finished with ReturnCode {returnCode}");
 
-                return returnCode == ImportRates.ReturnCode.Warnings
+                return returnCode == ReturnCode.ImportHadWarnings
                     ? 1
-                    : returnCode == ImportRates.ReturnCode.Errors ? 2 : 0;
+                    : returnCode == ReturnCode.ImportHadErrors ? 2 : 0;
             }
 
             Log.DiagWrite("Opening Main window");
