@@ -87,13 +87,13 @@ namespace IxsaRen.ExchangeRateImport
                 // The help page follows the type of the selected tab's content; any other tab or
                 // window leaves topic null and opens the file at its default page.
                 if (config.configurationTabControl.SelectedContent is DatabaseTabItemControl)
-                    topic = "Database.htm";
+                    topic = HelpTopics.ConfigurationDatabaseSetup;
                 else if (config.configurationTabControl.SelectedContent is RegistrationTabItemControl)
-                    topic = "Registration.htm";
+                    topic = HelpTopics.ConfigurationRegistrationSetup;
                 else if (config.configurationTabControl.SelectedContent is ServiceTabItemControl)
-                    topic = "Service.htm";
+                    topic = HelpTopics.ConfigurationServiceSetup;
                 else if (config.configurationTabControl.SelectedContent is CurrencyTabItemControl)
-                    topic = "Currency.htm";
+                    topic = HelpTopics.ConfigurationCurrencySetup;
             }
             ShowHelp(sender as Window, topic);
         }

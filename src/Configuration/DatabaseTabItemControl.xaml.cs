@@ -1,6 +1,9 @@
 using System;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using IxsaRen.ExchangeRateImport.Extensions;
 using Microsoft.Win32;
 
 namespace IxsaRen.ExchangeRateImport.Configuration
@@ -32,7 +35,94 @@ namespace IxsaRen.ExchangeRateImport.Configuration
                     }
                 }
             };
+
+            // The password is shown decrypted and stored encrypted.
+            this.DataContextChanged += (s, e) =>
+            {
+                this.SqlPasswordTextBox.Password = Crypt.Decrypt(this.Config?.SqlPassword);
+            };
+            this.SqlPasswordTextBox.PasswordChanged += (s, e) =>
+            {
+                if (this.SqlPasswordTextBox.Password != Crypt.Decrypt(this.Config.SqlPassword))
+                {
+                    this.Config.SqlPassword = Crypt.Encrypt(this.SqlPasswordTextBox.Password);
+                }
+            };
+
+            this.ConnectButton.Click += async (s, e) =>
+            {
+                var config = this.Config;
+                var session = App.CurrentConfigSession;
+                var response = await Task.Run(() => Dynamics.GetSystemDatabases(config));
+                if (session != App.CurrentConfigSession)
+                {
+                    return;
+                }
+
+                if (response.Message != null)
+                {
+                    MessageBox.Show(Window.GetWindow(this), response.Message, "Connect", MessageBoxButton.OK);
+                    return;
+                }
+
+                config.SystemDatabases.Clear();
+                config.SystemDatabases.AddAll(response.SystemDatabases);
+                config.ValidConnection = true;
+
+                // Selecting the stored system database loads its currencies and exchange tables.
+                this.SystemDatabaseComboBox.SelectedValue = config.SelectedSystemDatabase;
+            };
+
+            this.SystemDatabaseComboBox.SelectionChanged += async (s, e) =>
+            {
+                if (this.SystemDatabaseComboBox.SelectedItem is DynamicsInfo systemDatabase)
+                {
+                    var config = this.Config;
+                    var session = App.CurrentConfigSession;
+                    config.SelectedSystemDatabase = systemDatabase.SystemDatabase;
+                    var response = await Task.Run(() => Dynamics.GetDynamicsInfo(config));
+                    if (session != App.CurrentConfigSession)
+                    {
+                        return;
+                    }
+
+                    if (response.Message != null)
+                    {
+                        MessageBox.Show(Window.GetWindow(this), response.Message, "System Database", MessageBoxButton.OK);
+                        return;
+                    }
+
+                    UpdateDynamicsInfo(config, response.DynamicsInfo);
+                }
+            };
         }
         #endregion
+
+        /// <summary>
+        /// Replaces the currencies and exchange tables with those of the system database. Tables
+        /// that stay keep what the Currency tab set for them, and the service currency is kept.
+        /// </summary>
+        private static void UpdateDynamicsInfo(Config config, DynamicsInfo dynamicsInfo)
+        {
+            foreach (var exchangeTable in dynamicsInfo.ExchangeTables)
+            {
+                var oldExchangeTable = config.ExchangeTables.FirstOrDefault(t => t.ExchangeTableId == exchangeTable.ExchangeTableId);
+                if (oldExchangeTable != null)
+                {
+                    exchangeTable.FunctionalCurrencyId = oldExchangeTable.FunctionalCurrencyId;
+                    exchangeTable.IsDisabled = oldExchangeTable.IsDisabled;
+                    exchangeTable.RateType = oldExchangeTable.RateType;
+                }
+            }
+
+            // Clearing the lists can clear the selections bound to them, so the service currency
+            // is put back afterwards.
+            var serviceCurrencyId = config.ServiceCurrencyId;
+            config.Currencies.Clear();
+            config.Currencies.AddAll(dynamicsInfo.Currencies);
+            config.ExchangeTables.Clear();
+            config.ExchangeTables.AddAll(dynamicsInfo.ExchangeTables);
+            config.ServiceCurrencyId = serviceCurrencyId;
+        }
     }
 }
