@@ -52,16 +52,9 @@ namespace IxsaRen.ExchangeRateImport.Configuration
             this.ConnectButton.Click += async (s, e) =>
             {
                 var config = this.Config;
-                var session = App.CurrentConfigSession;
-                var response = await Task.Run(() => Dynamics.GetSystemDatabases(config));
-                if (session != App.CurrentConfigSession)
+                var response = await this.QueryAsync(() => Dynamics.GetSystemDatabases(config), "Connect");
+                if (response == null)
                 {
-                    return;
-                }
-
-                if (response.Message != null)
-                {
-                    MessageBox.Show(Window.GetWindow(this), response.Message, "Connect", MessageBoxButton.OK);
                     return;
                 }
 
@@ -78,25 +71,38 @@ namespace IxsaRen.ExchangeRateImport.Configuration
                 if (this.SystemDatabaseComboBox.SelectedItem is DynamicsInfo systemDatabase)
                 {
                     var config = this.Config;
-                    var session = App.CurrentConfigSession;
                     config.SelectedSystemDatabase = systemDatabase.SystemDatabase;
-                    var response = await Task.Run(() => Dynamics.GetDynamicsInfo(config));
-                    if (session != App.CurrentConfigSession)
+                    var response = await this.QueryAsync(() => Dynamics.GetDynamicsInfo(config), "System Database");
+                    if (response != null)
                     {
-                        return;
+                        UpdateDynamicsInfo(config, response.DynamicsInfo);
                     }
-
-                    if (response.Message != null)
-                    {
-                        MessageBox.Show(Window.GetWindow(this), response.Message, "System Database", MessageBoxButton.OK);
-                        return;
-                    }
-
-                    UpdateDynamicsInfo(config, response.DynamicsInfo);
                 }
             };
         }
         #endregion
+
+        /// <summary>
+        /// Runs a database query off the UI thread. Null when it failed, after its message is
+        /// shown, or when the configuration session changed while it ran.
+        /// </summary>
+        private async Task<T> QueryAsync<T>(Func<T> query, string caption) where T : Response
+        {
+            var session = App.CurrentConfigSession;
+            var response = await Task.Run(query);
+            if (session != App.CurrentConfigSession)
+            {
+                return null;
+            }
+
+            if (response.Message != null)
+            {
+                MessageBox.Show(Window.GetWindow(this), response.Message, caption, MessageBoxButton.OK);
+                return null;
+            }
+
+            return response;
+        }
 
         /// <summary>
         /// Replaces the currencies and exchange tables with those of the system database. Tables
