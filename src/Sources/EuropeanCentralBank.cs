@@ -11,7 +11,7 @@ namespace IxsaRen.ExchangeRateImport.Sources
 {
 	public class EuropeanCentralBank : Source
 	{
-		private const string BaseUrl = "http://www.ecb.europa.eu/stats/eurofxref/eurofxref-daily.xml";
+		private const string BaseUrl = "https://www.ecb.europa.eu/stats/eurofxref/eurofxref-daily.xml";
 		private const string HistoryBaseUrl = "https://www.ecb.europa.eu/stats/eurofxref/eurofxref-hist-90d.xml";
 
 		public EuropeanCentralBank(Config config) : base(config)
