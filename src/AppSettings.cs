@@ -331,8 +331,8 @@ namespace IxsaRen.ExchangeRateImport {
         }
 
         /// <summary>
-        /// Any read or parse error is logged and an empty collection is returned. The next save
-        /// then overwrites the file with that collection.
+        /// Any read or parse error is logged. A getrates run then goes on with an empty collection;
+        /// a window start shows the error and ends, so no save overwrites the unread file.
         /// </summary>
         private static ConfigCollection GetConfigurationCollection() {
 
@@ -341,13 +341,13 @@ namespace IxsaRen.ExchangeRateImport {
 
                 if (File.Exists(ConfigPathame)) {
 
-                    using (var fileStream = new FileStream(ConfigPathame, FileMode.Open)) {
+                    using (var fileStream = new FileStream(ConfigPathame, FileMode.Open, FileAccess.Read, FileShare.Read)) {
 
-                        // Each read and each string is capped at 32768. A longer string makes the
-                        // read throw and lands in the catch below.
+                        // Each read is capped at 32768. Strings are not capped, since the save
+                        // writes values of any length.
                         var quotas = new XmlDictionaryReaderQuotas {
                             MaxBytesPerRead = 32768,
-                            MaxStringContentLength = 32768
+                            MaxStringContentLength = int.MaxValue
                         };
 
                         using (var reader = XmlDictionaryReader.CreateTextReader(fileStream, quotas)) {
@@ -361,6 +361,10 @@ namespace IxsaRen.ExchangeRateImport {
                 }
             } catch (Exception ex) {
                 Log.Write($"Error opening configuration file: {ex}");
+                if (!IsGetRates) {
+                    ShowMessage($"Error opening configuration file: {ex.Message}");
+                    Environment.Exit((int)ReturnCode.UnhandledException);
+                }
             }
 
             return configurationCollection ?? new ConfigCollection();
