@@ -92,6 +92,7 @@ namespace IxsaRen.ExchangeRateImport {
 
             AppDataPath = (string)productKey.GetValue("AppDataPath");
             AppPath = (string)productKey.GetValue("AppPath");
+            productKey.Dispose();
             if (AppDataPath == null) {
                 ShowMessage("Registry Value Missing: AppDataPath");
                 Environment.Exit(201);
