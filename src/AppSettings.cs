@@ -15,7 +15,7 @@ namespace IxsaRen.ExchangeRateImport {
     /// until it runs.
     /// </summary>
     internal static class AppSettings {
-        private static string ConfigPathame { get; set; }
+        private static string ConfigPathname { get; set; }
 
         private const string HelpFile = @"ExchangeRateImport.chm";
 
@@ -102,7 +102,7 @@ namespace IxsaRen.ExchangeRateImport {
                 Environment.Exit(201);
             }
 
-            ConfigPathame = Path.Combine(AppDataPath, "Config.xml");
+            ConfigPathname = Path.Combine(AppDataPath, "Config.xml");
             LogPathname = Path.Combine(AppDataPath, "ExchangeRateImport.log");
             HelpPathname = Path.Combine(AppPath, HelpFile);
 
@@ -198,7 +198,7 @@ namespace IxsaRen.ExchangeRateImport {
             ConfigCollection.Sort();
 
             // save the configuration file
-            using (var fileStream = new FileStream(ConfigPathame, FileMode.Create, FileAccess.ReadWrite)) {
+            using (var fileStream = new FileStream(ConfigPathname, FileMode.Create, FileAccess.ReadWrite)) {
 
                 var serializer = new DataContractSerializer(typeof(ConfigCollection));
                 using (var writer = XmlWriter.Create(fileStream, new XmlWriterSettings { Indent = true })) {
@@ -340,9 +340,9 @@ namespace IxsaRen.ExchangeRateImport {
             ConfigCollection configurationCollection = null;
             try {
 
-                if (File.Exists(ConfigPathame)) {
+                if (File.Exists(ConfigPathname)) {
 
-                    using (var fileStream = new FileStream(ConfigPathame, FileMode.Open, FileAccess.Read, FileShare.Read)) {
+                    using (var fileStream = new FileStream(ConfigPathname, FileMode.Open, FileAccess.Read, FileShare.Read)) {
 
                         // Each read is capped at 32768. Strings are not capped, since the save
                         // writes values of any length.
