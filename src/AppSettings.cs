@@ -87,7 +87,7 @@ namespace IxsaRen.ExchangeRateImport {
                 // IsGetRates is already set by the loop above, so in getrates mode these messages
                 // show nothing and only the exit code remains.
                 ShowMessage("Registry Key Missing");
-                Environment.Exit(201);
+                Environment.Exit((int)ReturnCode.CouldNotGetRegistrySettings);
             }
 
             AppDataPath = (string)productKey.GetValue("AppDataPath");
@@ -95,11 +95,11 @@ namespace IxsaRen.ExchangeRateImport {
             productKey.Dispose();
             if (AppDataPath == null) {
                 ShowMessage("Registry Value Missing: AppDataPath");
-                Environment.Exit(201);
+                Environment.Exit((int)ReturnCode.CouldNotGetRegistrySettings);
             }
             if (AppPath == null) {
                 ShowMessage("Registry Value Missing: AppPath");
-                Environment.Exit(201);
+                Environment.Exit((int)ReturnCode.CouldNotGetRegistrySettings);
             }
 
             ConfigPathname = Path.Combine(AppDataPath, "Config.xml");

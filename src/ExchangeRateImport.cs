@@ -50,8 +50,8 @@ namespace IxsaRen.ExchangeRateImport
                 Log.DiagWrite($"ImportRates.Run() finished with ReturnCode {returnCode}");
 
                 return returnCode == ReturnCode.ImportHadWarnings
-                    ? 1
-                    : returnCode == ReturnCode.ImportHadErrors ? 2 : 0;
+                    ? (int)ReturnCode.ImportHadWarnings
+                    : returnCode == ReturnCode.ImportHadErrors ? (int)ReturnCode.ImportHadErrors : (int)ReturnCode.Okay;
             }
 
             Log.DiagWrite("Opening Main window");
@@ -60,7 +60,7 @@ namespace IxsaRen.ExchangeRateImport
             app.Run();
 
             Log.DiagWrite("Main window closed, program ending");
-            return 0;
+            return (int)ReturnCode.Okay;
         }
 
         private static void UnhandledException(object sender, object e)
@@ -78,10 +78,10 @@ namespace IxsaRen.ExchangeRateImport
             }
             catch
             {
-                System.Environment.Exit(203);
+                System.Environment.Exit((int)ReturnCode.LoggingFailed);
             }
 
-            System.Environment.Exit(255);
+            System.Environment.Exit((int)ReturnCode.UnhandledException);
         }
 
         private static void AddAlert(Config config, GetRatesAlert alert)
