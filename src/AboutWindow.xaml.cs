@@ -16,10 +16,10 @@ namespace IxsaRen.ExchangeRateImport {
 #pragma warning restore S1699 // Constructors should only call non-overridable methods
 
             // add any initialization after the InitializeComponent() call
-            this.Version.Text = "12.4.7";
-            // The version and release fields are fixed text set here, not read from the assembly,
-            // so they need editing by hand for each release.
-            this.ReleaseDate.Text = "2021-06-28";
+            this.Version.Text = AssemblyVersionInfo.ProductVersion;
+            this.ReleaseDate.Text = AssemblyVersionInfo.ReleaseDate;
+            // The common version and release fields are fixed text set here, not read from the
+            // library, so they need editing by hand for each release.
             this.CommonVersion.Text = "18.0.10";
             this.CommonReleaseDate.Text = "2020-06-19";
 

@@ -38,7 +38,7 @@ namespace IxsaRen.ExchangeRateImport
             AppSettings.Initialize(args);
 
             Log.DiagWrite($"Program starting: {Environment.CommandLine}");
-            Log.DiagWrite("Program Info - Assembly Version: 12.4.7.0, File Version: 12.4.7, Product Version: 12.4.7, Release Date: 2021-06-28");
+            Log.DiagWrite($"Program Info - Assembly Version: {AssemblyVersionInfo.Version}, File Version: {AssemblyVersionInfo.FileVersion}, Product Version: {AssemblyVersionInfo.ProductVersion}, Release Date: {AssemblyVersionInfo.ReleaseDate}");
 
             if (AppSettings.IsGetRates)
             {
