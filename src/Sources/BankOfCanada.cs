@@ -65,16 +65,16 @@ namespace IxsaRen.ExchangeRateImport.Sources
       string time = "16:30:00";
       TimeZoneInfo easternTimeZone = TimeZoneInfo.FindSystemTimeZoneById("Eastern Standard Time");
 
-      XDocument settingsXmlDocument = XDocument.Parse(xml);
+      XDocument xmlDocument = XDocument.Parse(xml);
 
       // Observations are ordered by their "d" attribute as text, which sorts correctly because
       // dates are yyyy-MM-dd.
-      XElement datesElement = settingsXmlDocument?.XPathSelectElements("/data/observations/o")?.OrderByDescending(d => d.Attribute(XName.Get("d"))?.Value)?.FirstOrDefault();
-      if (datesElement != null)
+      XElement observationElement = xmlDocument?.XPathSelectElements("/data/observations/o")?.OrderByDescending(d => d.Attribute(XName.Get("d"))?.Value)?.FirstOrDefault();
+      if (observationElement != null)
       {
-        foreach (ExchangeRate rate in datesElement.XPathSelectElements("v").Select(rateElement => new ExchangeRate(
+        foreach (ExchangeRate rate in observationElement.XPathSelectElements("v").Select(rateElement => new ExchangeRate(
           ParseCurrencyCode(rateElement.Attribute(XName.Get("s"))?.Value),
-          datesElement.Attribute(XName.Get("d"))?.Value,
+          observationElement.Attribute(XName.Get("d"))?.Value,
           time,
           easternTimeZone,
           rateElement.Value)))

@@ -27,15 +27,15 @@ namespace IxsaRen.ExchangeRateImport.Sources
 			Log.DiagWrite($"Getting exchange rates from service address {url} for import type {Config.Source}");
 
 			string response;
-			using (var request_message = new HttpRequestMessage(HttpMethod.Get, url))
+			using (var requestMessage = new HttpRequestMessage(HttpMethod.Get, url))
 			{
-				request_message.Headers.Accept.Add(new MediaTypeWithQualityHeaderValue("text/xml"));
-				using (var response_message = await ExchangeRateImport.HttpClient.SendAsync(request_message).ConfigureAwait(false))
+				requestMessage.Headers.Accept.Add(new MediaTypeWithQualityHeaderValue("text/xml"));
+				using (var responseMessage = await ExchangeRateImport.HttpClient.SendAsync(requestMessage).ConfigureAwait(false))
 				{
-					if (response_message.IsSuccessStatusCode)
-						response = await response_message.Content.ReadAsStringAsync().ConfigureAwait(false);
+					if (responseMessage.IsSuccessStatusCode)
+						response = await responseMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
 					else
-						throw new Exception("HttpClient response failed: " + response_message.ReasonPhrase);
+						throw new Exception("HttpClient response failed: " + responseMessage.ReasonPhrase);
 				}
 			}
 
