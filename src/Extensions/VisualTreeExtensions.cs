@@ -18,11 +18,11 @@ namespace IxsaRen.ExchangeRateImport.Extensions
 
 			if (parent != null)
 			{
-				var t1 = parent as T;
+				var typedParent = parent as T;
 
-				if (t1 != null)
+				if (typedParent != null)
 				{
-					return t1;
+					return typedParent;
 				}
 
 				// Climbs one level per call, so very deep trees mean deep recursion.
@@ -67,13 +67,13 @@ namespace IxsaRen.ExchangeRateImport.Extensions
 
 				if (child != null)
 				{
-					var t1 = child as T;
+					var typedChild = child as T;
 
-					if (t1 != null)
+					if (typedChild != null)
 					{
 						// A null condition accepts every child of type T.
-						if (condition == null || condition(t1))
-							results.Add(t1);
+						if (condition == null || condition(typedChild))
+							results.Add(typedChild);
 					}
 
 					// Descends through every child, matched or not, so nested matches are also
